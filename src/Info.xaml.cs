@@ -24,6 +24,7 @@ namespace WP7_myDemo01
             // Discards the shared game state on leaving the info page.
             Global.init();
             NavigationService.GoBack();
+            e.Cancel = true;
         }
 
         private void Back_Click(object sender, RoutedEventArgs e)

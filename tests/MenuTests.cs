@@ -17,5 +17,19 @@ namespace WP7_myDemo01.Tests
             Assert.Equal(new object[] { "Play", "Info" }, buttons);
             Assert.StartsWith("MainPage: Jeweled Guest [Play] [Info]", output.ToString());
         }
+
+        [Fact]
+        public void InfoBackButtonAndBackKeyReturnToMainMenu()
+        {
+            phone.Input("tap Info");
+            Assert.IsType<Info>(Shown);
+            phone.Input("tap Back");
+            Assert.IsType<MainPage>(Shown);
+
+            phone.Input("tap Info");
+            phone.Input("back");
+            Assert.IsType<MainPage>(Shown);
+            Assert.False(phone.Closed);
+        }
     }
 }
