@@ -72,7 +72,7 @@ namespace WP7_myDemo01
             imgBlank.ImageSource = new BitmapImage(new Uri("Resources\\blank_icon.png", UriKind.Relative));
             imgStone.ImageSource = new BitmapImage(new Uri("Resources\\stone.png", UriKind.Relative));
 
-            int rndPic = rnd.Next(0, 5);
+            int rndPic = rnd.Next(0, 6);
             if (rndPic == 0) { pic.Background = imgGold; type = relicsType.GOLD; }
             if (rndPic == 1) { pic.Background = imgSkull; type = relicsType.SKULL; }
             if (rndPic == 2) { pic.Background = imgDiamond; type = relicsType.DIAMOND; }

@@ -103,13 +103,11 @@ namespace WP7_myDemo01
         {
             if ((e.Orientation & PageOrientation.Portrait) == PageOrientation.Portrait)
             {
-                Grid.SetRow(Scene01_info, 0);
-                Grid.SetColumn(Scene01_info, 1);
+                Grid.SetRow(Scene01_info, 1);
+                Grid.SetColumn(Scene01_info, 0);
             }
             else
             {
-                // Both branches place the info panel in the same cell; landscape adds only a
-                // margin.
                 Grid.SetRow(Scene01_info, 0);
                 Grid.SetColumn(Scene01_info, 1);
                 Scene01_info.Margin = new System.Windows.Thickness(20, 20, 0, 0); 
