@@ -22,8 +22,8 @@ namespace WP7_myDemo01
             Global.init();
             // ボタンでの移動のみを認めるために、これを付加すれば良いみたい。
             NavigationService.RemoveBackEntry();
-            // The Back key event is not cancelled while GoBack is also called here.
             NavigationService.GoBack();
+            e.Cancel = true;
         }
 
         private void Back_Click(object sender, RoutedEventArgs e)
