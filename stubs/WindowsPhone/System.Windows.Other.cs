@@ -68,8 +68,6 @@ namespace System.Windows.Navigation
         public Uri Uri { get; }
 
         public Exception Exception { get; }
-
-        public bool Handled { get; set; }
     }
 
     public delegate void NavigationFailedEventHandler(object sender, NavigationFailedEventArgs e);
