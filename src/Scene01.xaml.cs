@@ -42,7 +42,7 @@ namespace WP7_myDemo01
             backs = Global.backs;
 
             //クリーン処理、他画面遷移時にゴミデータが蓄積 
-            for (int i = 0; i < Scene01_field.Children.Count; i++)
+            for (int i = Scene01_field.Children.Count - 1; i >= 0; i--)
             {
                 Scene01_field.Children.RemoveAt(i);
             }
@@ -105,6 +105,7 @@ namespace WP7_myDemo01
             {
                 Grid.SetRow(Scene01_info, 1);
                 Grid.SetColumn(Scene01_info, 0);
+                Scene01_info.Margin = new System.Windows.Thickness(0);
             }
             else
             {
