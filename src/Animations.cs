@@ -53,13 +53,13 @@ namespace WP7_myDemo01
             {
                 // Cells are 55 pixels on an 8-wide grid, for example pos 19 gives left 3*55=165
                 // and top 2*55=110.
-                Canvas.SetLeft(rel1, (rel1.pos % 8) * 55);
-                Canvas.SetLeft(rel2, (rel2.pos % 8) * 55);
+                Canvas.SetLeft(rel1, (rel1.pos % Global.size) * 55);
+                Canvas.SetLeft(rel2, (rel2.pos % Global.size) * 55);
             }
-            else if (Math.Abs(rel1.pos - rel2.pos) == 8)
+            else if (Math.Abs(rel1.pos - rel2.pos) == Global.size)
             {
-                Canvas.SetTop(rel1, (rel1.pos / 8) * 55);
-                Canvas.SetTop(rel2, (rel2.pos / 8) * 55);
+                Canvas.SetTop(rel1, (rel1.pos / Global.size) * 55);
+                Canvas.SetTop(rel2, (rel2.pos / Global.size) * 55);
             }
 
             // Removing and re-adding moves the relic to the end of Children, so it is drawn above
@@ -67,14 +67,14 @@ namespace WP7_myDemo01
             Global.canvas.Children.Remove(rel1);
             //Majd visszatesz
             Global.canvas.Children.Add(rel1);
-            Canvas.SetLeft(rel1, (rel1.pos % 8) * 55);
-            Canvas.SetTop(rel1, (rel1.pos / 8) * 55);
+            Canvas.SetLeft(rel1, (rel1.pos % Global.size) * 55);
+            Canvas.SetTop(rel1, (rel1.pos / Global.size) * 55);
 
             Global.canvas.Children.Remove(rel2);
             Global.canvas.Children.Add(rel2);
 
-            Canvas.SetLeft(rel2, (rel2.pos % 8) * 55);
-            Canvas.SetTop(rel2, (rel2.pos / 8) * 55);
+            Canvas.SetLeft(rel2, (rel2.pos % Global.size) * 55);
+            Canvas.SetTop(rel2, (rel2.pos / Global.size) * 55);
         }
 
         /// <summary>
@@ -127,21 +127,21 @@ namespace WP7_myDemo01
             // A difference of 1 is a horizontal neighbour and 8 is a vertical one.
             if (Math.Abs(actRel1.pos - actRel2.pos) == 1)
             {
-                animForth.From = (actRel1.pos % 8) * 55;
-                animForth.To = (actRel2.pos % 8) * 55;
-                animBack.From = (actRel2.pos % 8) * 55;
-                animBack.To = (actRel1.pos % 8) * 55;
+                animForth.From = (actRel1.pos % Global.size) * 55;
+                animForth.To = (actRel2.pos % Global.size) * 55;
+                animBack.From = (actRel2.pos % Global.size) * 55;
+                animBack.To = (actRel1.pos % Global.size) * 55;
 
                 Storyboard.SetTargetProperty(animForth, new PropertyPath(Canvas.LeftProperty));
                 Storyboard.SetTargetProperty(animBack, new PropertyPath(Canvas.LeftProperty));
             }
 
-            if (Math.Abs(actRel1.pos - actRel2.pos) == 8)
+            if (Math.Abs(actRel1.pos - actRel2.pos) == Global.size)
             {
-                animForth.From = actRel1.pos / 8 * 55;
-                animForth.To = actRel2.pos / 8 * 55;
-                animBack.From = actRel2.pos / 8 * 55;
-                animBack.To = actRel1.pos / 8 * 55;
+                animForth.From = actRel1.pos / Global.size * 55;
+                animForth.To = actRel2.pos / Global.size * 55;
+                animBack.From = actRel2.pos / Global.size * 55;
+                animBack.To = actRel1.pos / Global.size * 55;
 
                 Storyboard.SetTargetProperty(animForth, new PropertyPath(Canvas.TopProperty));
                 Storyboard.SetTargetProperty(animBack, new PropertyPath(Canvas.TopProperty));
@@ -168,14 +168,14 @@ namespace WP7_myDemo01
             Global.canvas.Children.Remove(actRel1);
             Global.canvas.Children.Add(actRel1);
 
-            Canvas.SetLeft(actRel1, (actRel1.pos % 8) * 55);
-            Canvas.SetTop(actRel1, (actRel1.pos / 8) * 55);
+            Canvas.SetLeft(actRel1, (actRel1.pos % Global.size) * 55);
+            Canvas.SetTop(actRel1, (actRel1.pos / Global.size) * 55);
 
             Global.canvas.Children.Remove(actRel2);
             Global.canvas.Children.Add(actRel2);
 
-            Canvas.SetLeft(actRel2, (actRel2.pos % 8) * 55);
-            Canvas.SetTop(actRel2, (actRel2.pos / 8) * 55);
+            Canvas.SetLeft(actRel2, (actRel2.pos % Global.size) * 55);
+            Canvas.SetTop(actRel2, (actRel2.pos / Global.size) * 55);
 
             // The match flags are recomputed for the board after the swap.
             Global.connected = Global.Cleaner(Global.connected);

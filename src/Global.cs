@@ -83,7 +83,7 @@ namespace WP7_myDemo01
 
             // All four lists must hold exactly 64 entries, because later code indexes them by
             // row*8+column without checking length.
-            for(int i = 0; i < 8 * 8; i++){
+            for(int i = 0; i < size * size; i++){
                 paintwork.Insert(i, false);
                 connected.Insert(i, false);
                 dropTableNormalize.Insert(i, false);
@@ -232,24 +232,24 @@ namespace WP7_myDemo01
             int drop, oldPos, newPos, newLeftProp;
 
             //落下するレリックの削除処理
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < size; i++)
             {
                 for (int j = 7; j >= 0; j--)
                 {
-                    if (!dropTableNormalize.ElementAt(j * 8 + i))       // 盤面の縦軸を上→下の順に検証
+                    if (!dropTableNormalize.ElementAt(j * size + i))    // 盤面の縦軸を上→下の順に検証
                     {
-                        drop = relics[j * 8 + i].drop;                  // 消えたレリックの数だけ落下させる
-                        oldPos = j * 8 + i;                             // 落下前のポジション
-                        newPos = (j + drop) * 8 + i;                    // 落下後のポジション
+                        drop = relics[j * size + i].drop;               // 消えたレリックの数だけ落下させる
+                        oldPos = j * size + i;                          // 落下前のポジション
+                        newPos = (j + drop) * size + i;                 // 落下後のポジション
                         // Despite the name this is the Top value: target row times the 55-pixel
                         // cell size, e.g. row 2 dropping 3 gives 275.
                         newLeftProp = (j + drop) * 55;                  // 落下後のLeftプロパティ
                         // Removing and re-adding puts the relic last in Children, drawing it above
                         // the backs and other relics.
-                        canvas.Children.Remove(relics[j * 8 + i]);      // 大きさの異なるレリックを、要素の削除☆追加で前面へ持ってくる。
-                        canvas.Children.Add(relics[j * 8 + i]);
-                        Canvas.SetLeft(relics[j * 8 + i], i * 55);
-                        Canvas.SetTop(relics[j * 8 + i], newLeftProp);
+                        canvas.Children.Remove(relics[j * size + i]);   // 大きさの異なるレリックを、要素の削除☆追加で前面へ持ってくる。
+                        canvas.Children.Add(relics[j * size + i]);
+                        Canvas.SetLeft(relics[j * size + i], i * 55);
+                        Canvas.SetTop(relics[j * size + i], newLeftProp);
                         relics[newPos] = relics[oldPos];                //n郷の座標を書き換え
                         relics[newPos].pos = newPos;
                         relics[newPos].drop = 0;
@@ -257,7 +257,7 @@ namespace WP7_myDemo01
                     else
                     {
                         // 画像置換えのみ
-                        relics[j * 8 + i].disappear();
+                        relics[j * size + i].disappear();
                     }
                 }
             }
@@ -268,9 +268,9 @@ namespace WP7_myDemo01
                 int drp = newRelic.drop;
                 // pos is negative for new relics; with pos -3 (column 5, one row above) and drop
                 // 2, p is 13, row 1 column 5.
-                int p = newRelic.pos + drp * 8; 
-                int top = (p / 8) * 55;
-                int left = (p % 8) * 55;
+                int p = newRelic.pos + drp * size; 
+                int top = (p / size) * 55;
+                int left = (p % size) * 55;
                 relics[p] = newRelic;
                 relics[p].pos = p;
                 relics[p].drop = 0;
@@ -286,12 +286,12 @@ namespace WP7_myDemo01
         private static List<Relic> createNewReliclist()
         {
             List<Relic> newRelicList = new List<Relic>();
-            for (int i = 0; i < 8; ++i)
+            for (int i = 0; i < size; ++i)
             {
                 for (int j = 1; j <= dropTable[i]; j++)
                 {
                     // Row j above the board in column i: j=1 gives i-8, j=2 gives i-16.
-                    int newPos = i - 8 * j;
+                    int newPos = i - size * j;
                     Relic rel = new Relic(newPos);
                     // Copies the top-row drop of the column so every new relic in that column
                     // falls by the number of cleared cells there.
@@ -301,7 +301,7 @@ namespace WP7_myDemo01
                     canvas.Children.Add(rel);
                     // Adding 64 makes the value non-negative before the modulo; C# % keeps the
                     // sign of a negative operand, so -3 % 8 would be -3.
-                    Canvas.SetLeft(rel, ((rel.pos + 8 * 8) % 8) * 55);
+                    Canvas.SetLeft(rel, ((rel.pos + size * size) % size) * 55);
                     Canvas.SetTop(rel, calcOldTopProp(rel));
                     newRelicList.Add(rel);
                 }
@@ -314,7 +314,7 @@ namespace WP7_myDemo01
         {
             // Math.Floor rather than integer division, because division truncates toward zero and
             // -3/8 gives 0 instead of row -1.
-            int oldPos = (int)Math.Floor((double)rel.pos / 8);
+            int oldPos = (int)Math.Floor((double)rel.pos / size);
             int oldTopProp = oldPos * 55;
             return oldTopProp;
         }
@@ -322,7 +322,7 @@ namespace WP7_myDemo01
         // 新規発生アイテムの着地点がノーマライズされたテーブルを参照して決まる。
         public static int calcNewTopProp(Relic rel)
         {
-            int oldPos = (int)Math.Floor((double)rel.pos / 8);
+            int oldPos = (int)Math.Floor((double)rel.pos / size);
             int newTopProp = (oldPos + rel.drop) * 55;
             return newTopProp;
         }
@@ -332,28 +332,28 @@ namespace WP7_myDemo01
         {
             List<sbyte> dropTable = new List<sbyte>();
 
-            for (int i = 0; i < 8 * 8; i++)
+            for (int i = 0; i < size * size; i++)
             {
                 dropTable.Insert(i, 0);
             }
 
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < size; i++)
             {
                 int drop = 0;
                 // Counts cleared cells from the bottom up, so each cell's drop is the number of
                 // cleared cells at or below it in its column.
                 for (int j = 7; j >= 0; j--)
                 {
-                    if(dropTableNormalize.ElementAt(j * 8 + i))
+                    if(dropTableNormalize.ElementAt(j * size + i))
                     {
                         drop += 1;
                         // These assignments are overwritten just below; cleared cells also end
                         // with the running count.
-                        relics[j * 8 + i].drop = 0;
-                        dropTable[j * 8 + i] = 0;
+                        relics[j * size + i].drop = 0;
+                        dropTable[j * size + i] = 0;
                     }
-                    relics[j * 8 + i].drop = drop;
-                    dropTable[j * 8 + i] = (sbyte)drop;
+                    relics[j * size + i].drop = drop;
+                    dropTable[j * size + i] = (sbyte)drop;
                 }
             }
             return dropTable;
@@ -365,7 +365,7 @@ namespace WP7_myDemo01
         {
             List<bool> dropTableNormalize = new List<bool>();
 
-            for(int i = 0; i < 8 * 8; i++)
+            for(int i = 0; i < size * size; i++)
             {
                 if (connected.ElementAt(i))
                 {
@@ -405,27 +405,27 @@ namespace WP7_myDemo01
             int count, cnt;
             Relic.relicsType latest = Relic.relicsType.EMPTY;
             // 同じレリックが3つ以上つながっていたら消去対象にする
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < size; i++)
             {
                 // i行目最初の画像を代入
-                current = relics.ElementAt(i * 8).type;
+                current = relics.ElementAt(i * size).type;
                 count = 0;
                 cnt = 0;
                 // i列目の一番上の画像を代入
                 latest = relics.ElementAt(i).type;
                 int vCount = 0;
                 int vStart = 0;
-                for (int j = 0; j < 8; j++)
+                for (int j = 0; j < size; j++)
                 {
                     // [i][j]に配置してある=現在参照しているレリックのタイプ
                     // が、上記レリックと同じ？
-                    if (relics.ElementAt(i * 8 + j).type == current)
+                    if (relics.ElementAt(i * size + j).type == current)
                     {
                         count++;
                     }
                     else
                     {
-                        current = relics.ElementAt(i * 8 + j).type;
+                        current = relics.ElementAt(i * size + j).type;
                         cnt = j;
                         count = 1;
                     }
@@ -437,18 +437,18 @@ namespace WP7_myDemo01
                         // count 3, 4 and 5; the result is the same.
                         for (int h = cnt; h < cnt + count; h++)
                         {
-                            connected[i * 8 + h] = true;
+                            connected[i * size + h] = true;
                         }
                     }
 
                     // とおなじ操作を縦方向にやるだけなのでコメント略
-                    if (relics.ElementAt(j * 8 + i).type == latest)
+                    if (relics.ElementAt(j * size + i).type == latest)
                     {
                         vCount++;
                     }
                     else
                     {
-                        latest = relics.ElementAt(j * 8 + i).type;
+                        latest = relics.ElementAt(j * size + i).type;
                         vStart = j;
                         vCount = 1;
                     }
@@ -457,7 +457,7 @@ namespace WP7_myDemo01
                     {
                         for (int h = vStart; h < vStart + vCount; h++)
                         {
-                            connected[h * 8 + i] = true;
+                            connected[h * size + i] = true;
                         }
                     }
                 }
@@ -470,7 +470,7 @@ namespace WP7_myDemo01
         // マッチングの消去を表現するため、盤面を塗装する
         public static void painter(List<bool> work)
         {
-            for (int i = 0; i < 8 * 8; i++)
+            for (int i = 0; i < size * size; i++)
             {
                 if (work.ElementAt(i))
                 {
@@ -488,8 +488,8 @@ namespace WP7_myDemo01
                 // タッチフィールド内のレリック塗装
                 canvas.Children.Remove(relics.ElementAt(i));
                 canvas.Children.Add(relics.ElementAt(i));
-                Canvas.SetLeft(relics.ElementAt(i), (i % 8) * 55);
-                Canvas.SetTop(relics.ElementAt(i), (i / 8) * 55);
+                Canvas.SetLeft(relics.ElementAt(i), (i % size) * 55);
+                Canvas.SetTop(relics.ElementAt(i), (i / size) * 55);
             }
         }
 
@@ -498,11 +498,11 @@ namespace WP7_myDemo01
         {
             // The row check stops pos 7 and 8, one apart but on different rows, from counting as
             // neighbours.
-            if (Math.Abs(rel1.pos - rel2.pos) == 1 && rel1.pos / 8 == rel2.pos / 8)
+            if (Math.Abs(rel1.pos - rel2.pos) == 1 && rel1.pos / size == rel2.pos / size)
             {
                 return true;
             }
-            else if (Math.Abs(rel1.pos - rel2.pos) == 8 && rel1.pos % 8 == rel2.pos % 8)
+            else if (Math.Abs(rel1.pos - rel2.pos) == size && rel1.pos % size == rel2.pos % size)
             {
                 return true;
             }

@@ -16,9 +16,6 @@ namespace WP7_myDemo01
     {
         private DispatcherTimer timer = new DispatcherTimer();
 
-        /// <summary>
-        /// Same board width as Global.size; the shown code uses the literal 8 instead.
-        /// </summary>
         public const int size = 8;             //盤面に配置できるレリックの数
 
         private static Canvas canvas;          //フィールドのCanvasへのポインタ
@@ -48,7 +45,7 @@ namespace WP7_myDemo01
             }
             Scene01_field.Children.Add(canvas);
 
-            for (int i = 0; i < 8 * 8; i++)
+            for (int i = 0; i < size * size; i++)
             {
                 Relic rel = new Relic(i);
                 rel.MouseLeftButtonDown += Events.relic_MouseLeftButtonDown;
@@ -66,17 +63,17 @@ namespace WP7_myDemo01
 
             // Each background is added before its relic, so the relic draws on top in the same
             // cell.
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < size; i++)
             {
-                for (int j = 0; j < 8; j++)
+                for (int j = 0; j < size; j++)
                 {
-                    canvas.Children.Add(backs[i * 8 + j]);
-                    Canvas.SetLeft(backs[i * 8 + j], j * 55);
-                    Canvas.SetTop(backs[i * 8 + j], i * 55);
+                    canvas.Children.Add(backs[i * size + j]);
+                    Canvas.SetLeft(backs[i * size + j], j * 55);
+                    Canvas.SetTop(backs[i * size + j], i * 55);
 
-                    canvas.Children.Add(relics[i * 8 + j]);
-                    Canvas.SetLeft(relics[i * 8 + j], j * 55);
-                    Canvas.SetTop(relics[i * 8 + j], i * 55);
+                    canvas.Children.Add(relics[i * size + j]);
+                    Canvas.SetLeft(relics[i * size + j], j * 55);
+                    Canvas.SetTop(relics[i * size + j], i * 55);
                 }
             }
 
