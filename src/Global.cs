@@ -229,7 +229,7 @@ namespace WP7_myDemo01
         {
             // Rows are walked bottom-up per column so a relic is moved to its lower slot before
             // that slot's content is overwritten by one from above.
-            int drop, oldPos, newPos, newLeftProp;
+            int drop, oldPos, newPos, newTopProp;
 
             //落下するレリックの削除処理
             for (int i = 0; i < size; i++)
@@ -241,15 +241,13 @@ namespace WP7_myDemo01
                         drop = relics[j * size + i].drop;               // 消えたレリックの数だけ落下させる
                         oldPos = j * size + i;                          // 落下前のポジション
                         newPos = (j + drop) * size + i;                 // 落下後のポジション
-                        // Despite the name this is the Top value: target row times the 55-pixel
-                        // cell size, e.g. row 2 dropping 3 gives 275.
-                        newLeftProp = (j + drop) * 55;                  // 落下後のLeftプロパティ
+                        newTopProp = (j + drop) * 55;                   // 落下後のTopプロパティ
                         // Removing and re-adding puts the relic last in Children, drawing it above
                         // the backs and other relics.
                         canvas.Children.Remove(relics[j * size + i]);   // 大きさの異なるレリックを、要素の削除☆追加で前面へ持ってくる。
                         canvas.Children.Add(relics[j * size + i]);
                         Canvas.SetLeft(relics[j * size + i], i * 55);
-                        Canvas.SetTop(relics[j * size + i], newLeftProp);
+                        Canvas.SetTop(relics[j * size + i], newTopProp);
                         relics[newPos] = relics[oldPos];                //n郷の座標を書き換え
                         relics[newPos].pos = newPos;
                         relics[newPos].drop = 0;
@@ -400,9 +398,9 @@ namespace WP7_myDemo01
         {
             Relic.relicsType current = Relic.relicsType.EMPTY;
 
-            // count and cnt track the horizontal run in row i, vCount and vStart the vertical run
+            // count and start track the horizontal run in row i, vCount and vStart the vertical run
             // in column i, within the same pass.
-            int count, cnt;
+            int count, start;
             Relic.relicsType latest = Relic.relicsType.EMPTY;
             // 同じレリックが3つ以上つながっていたら消去対象にする
             for (int i = 0; i < size; i++)
@@ -410,7 +408,7 @@ namespace WP7_myDemo01
                 // i行目最初の画像を代入
                 current = relics.ElementAt(i * size).type;
                 count = 0;
-                cnt = 0;
+                start = 0;
                 // i列目の一番上の画像を代入
                 latest = relics.ElementAt(i).type;
                 int vCount = 0;
@@ -426,7 +424,7 @@ namespace WP7_myDemo01
                     else
                     {
                         current = relics.ElementAt(i * size + j).type;
-                        cnt = j;
+                        start = j;
                         count = 1;
                     }
 
@@ -435,7 +433,7 @@ namespace WP7_myDemo01
                     {
                         // Re-marks the whole run on each extra cell, so a run of 5 is marked at
                         // count 3, 4 and 5; the result is the same.
-                        for (int h = cnt; h < cnt + count; h++)
+                        for (int h = start; h < start + count; h++)
                         {
                             connected[i * size + h] = true;
                         }

@@ -16,10 +16,10 @@ namespace WP7_myDemo01
         {
             InitializeComponent();
             BackKeyPress += new EventHandler<CancelEventArgs>
-                (Endgame_BackKeyPress);
+                (Info_BackKeyPress);
         }
 
-        private void Endgame_BackKeyPress(object sender, CancelEventArgs e)
+        private void Info_BackKeyPress(object sender, CancelEventArgs e)
         {
             // Discards the shared game state on leaving the info page.
             Global.init();
