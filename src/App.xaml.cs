@@ -96,7 +96,7 @@ namespace WP7_myDemo01
         // Do not add any additional code to this method
         private void InitializePhoneApplication()
         {
-            // The constructor is the only shown caller, but the flag keeps a second call from
+            // The constructor is the only caller, but the flag keeps a second call from
             // creating another frame and attaching the handlers twice.
             if (phoneApplicationInitialized)
                 return;

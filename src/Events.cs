@@ -23,7 +23,7 @@ namespace WP7_myDemo01
         /// </summary>
         public static void relic_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            if (Boolean.Equals(Global.touchable, false))
+            if (!Global.touchable)
                 return;
             Global.following = (Relic)sender;
             if (Global.activeRelic == null)

@@ -263,10 +263,9 @@ namespace WP7_myDemo01
             //消去部分に新規追加するレリックたちの処理
             foreach (Relic newRelic in newRelicList)
             {
-                int drp = newRelic.drop;
                 // pos is negative for new relics; with pos -3 (column 5, one row above) and drop
                 // 2, p is 13, row 1 column 5.
-                int p = newRelic.pos + drp * size; 
+                int p = newRelic.pos + newRelic.drop * size;
                 int top = (p / size) * 55;
                 int left = (p % size) * 55;
                 relics[p] = newRelic;
